@@ -755,7 +755,7 @@ public partial class MenuPanel : MonoBehaviour
             }
             if (TutupColok1 == "")
             {
-                TutupColok1 = "5712";
+                TutupColok1 = "57";
             }
             else if (TutupColok2 == "")
             {
@@ -1220,6 +1220,46 @@ public partial class MenuPanel : MonoBehaviour
         accredit01 = addKredit * Kali + depo - ca; // Untuk Mengambil Nilai Kredit Setelah di Update
 
         StartCoroutine(KirimData(accredit01, totalBet));
+    }
+
+    void TampilKartuAcak(string kartu)
+    {
+        BukaKartu(KartuHasilBigSmall, kartu);
+    }
+
+    void TombolBigSmallOff()
+    {
+        TombolBigSmallBig.interactable = false;
+        TombolBigSmallSmall.interactable = false;
+        TombolBigSmallCollect.interactable = false;
+        TombolBigSmallExit.interactable = false;
+    }
+
+    void SetHasilBigSmallTie()
+    {
+        // Keluar dari Big Small dihitung seri : nilai menang tidak bertambah dan tidak hilang
+        HasilBigSmall.text = "TIE";
+    }
+
+    IEnumerator KirimData(int credit, int bet)
+    {
+        WWWForm form = new WWWForm();
+        form.AddField("user", AESEncrypt.Encrypt(Username.text));
+        form.AddField("meja", AESEncrypt.Encrypt(System.Convert.ToString(int.Parse(Meja.text))));
+        form.AddField("credit", AESEncrypt.Encrypt(credit.ToString()));
+        form.AddField("bet", AESEncrypt.Encrypt(bet.ToString()));
+
+        WWW www = new WWW(DataStatic.KirimData, form);
+        yield return www;
+
+        if (www.text == "Success")
+        {
+            // Perubahan berikutnya dihitung dari Kredit dan Deposit ini
+            lbCreditAwal = AngkaCredit.text;
+            lbDepositAwal = Deposit.text.Replace(",", "");
+        }
+
+        yield return null;
     }
 
 }

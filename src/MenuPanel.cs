@@ -8,6 +8,60 @@ using TMPro;
 
 public partial class MenuPanel : MonoBehaviour {
 
+    public Text PesanPertamaText, Username, AngkaCredit, Deposit, Room, Meja, HasilBigSmall;
+    public Text BetSatu, BetDua, BetTiga, BetEmpat;
+    public Text NilaiRoyalFlush, NilaiAKingOf5, NilaiStraightFlush, NilaiAKingOf4, NilaiFullHouse, NilaiFlush, NilaiStraight, NilaiAKingOf3, NilaiPair2, NilaiAcePair;
+    public Text NilaiBonusRoyalFlush, NilaiBonus5ofAKing, NilaiBonusStraightFlush, NilaiBonus4ofAKing;
+    public Text FullHouse, Flush, Straight, AKingOf3, Pair2, AcePair;
+
+    public Button TombolCoinIn, TombolCoinOut, TombolExit, TombolGantung, TombolBetCollect, TombolColok, TombolBank, TombolChat, TombolDeal;
+    public Button TombolBigSmall, TombolBigSmallBig, TombolBigSmallSmall, TombolBigSmallCollect, TombolBigSmallExit;
+
+    public GameObject loading, ChatCanvas;
+
+    public Image KartuSatu, KartuDua, KartuTiga, KartuEmpat, KartuLima, KartuEnam, KartuTujuh;
+    public Image KartuHasilBigSmall, BackgroundHasilBigSmall;
+
+    // Sprite kartu bernama kodenya (S2 ... CA); Background: [0] Big, [1] Small, [2] Draw
+    public Sprite[] KartuSprites, BackgroundHasilBigSmallSprites;
+    public Sprite BelakangKartu;
+
+    public string Port, HapusPesan, lbKali, lbCreditAwal, lbDepositAwal, lbABonus, kurang;
+    public string bMouse, bKlik, bPlay, bType, eData;
+    public string bSatu, bDua, bTiga, bEmpat, bLima, bEnam, bTujuh;
+    public string lSatu, lDua, lTiga, lEmpat, lLima, lEnam, lTujuh;
+    public string Colok1, Colok2, Colok3, TutupColok1, TutupColok2, TutupColok3;
+    public string KartuAcak, KartuAcakBigSmallDraw;
+    public string[] ptgKartu, KartuBigSmallDraw, KartuDrawSmallBig;
+
+    public string[] KartuSemua = { "S2", "S3", "S4", "S5", "S6", "S7", "S8", "S9", "ST", "SJ", "SQ", "SK", "SA", "H2", "H3", "H4", "H5", "H6", "H7", "H8", "H9", "HT", "HJ", "HQ", "HK", "HA", "D2", "D3", "D4", "D5", "D6", "D7", "D8", "D9", "DT", "DJ", "DQ", "DK", "DA", "C2", "C3", "C4", "C5", "C6", "C7", "C8", "C9", "CT", "CJ", "CQ", "CK", "CA" };
+    public string[] KartuSmall = { "S2", "S3", "S4", "S5", "S6", "H2", "H3", "H4", "H5", "H6", "D2", "D3", "D4", "D5", "D6", "C2", "C3", "C4", "C5", "C6" };
+    public string[] KartuDraw = { "S7", "H7", "D7", "C7" };
+    public string[] KartuBig = { "S8", "S9", "ST", "SJ", "SQ", "SK", "SA", "H8", "H9", "HT", "HJ", "HQ", "HK", "HA", "D8", "D9", "DT", "DJ", "DQ", "DK", "DA", "C8", "C9", "CT", "CJ", "CQ", "CK", "CA" };
+
+    public int Kali, NilaiCredit, KirimanDeposit, NilaiDeposit, Hitung, PlayRoom, kredit, hasil;
+    public int bet01, bet02, bet03, bet04, posisiBerapa, AcakKartuBigSmall, Acak;
+    public bool CekKirimanDeposit;
+    public float KecepatanBukaanKartu;
+    public System.Random random = new System.Random();
+
+    void Start()
+    {
+        StartCoroutine(CekPortCoroutine());
+
+        CekKirimanDeposit = true;
+    }
+
+    void Update()
+    {
+        if (CekKirimanDeposit)
+        {
+            CekKirimanDeposit = false;
+
+            StartCoroutine(CekDepositCoroutine());
+        }
+    }
+
     public IEnumerator ShowPesanPertama()
     {
         loading.SetActive(true);
@@ -794,6 +848,82 @@ public partial class MenuPanel : MonoBehaviour {
         }
 
         scanFullHouse3();
+    }
+
+    void scanFullHouse3()
+    {
+        // FULL HOUSE : TIGA KARTU SATU NILAI DAN DUA KARTU NILAI LAIN
+        Dictionary<string, int> jumlahNilai = new Dictionary<string, int>();
+
+        foreach (string kartu in new string[] { bSatu, bDua, bTiga, bEmpat, bLima, bEnam, bTujuh })
+        {
+            string nilai = kartu.Substring(1, 1);
+
+            if (jumlahNilai.ContainsKey(nilai)) { jumlahNilai[nilai]++; }
+            else { jumlahNilai[nilai] = 1; }
+        }
+
+        List<int> jumlah = new List<int>(jumlahNilai.Values);
+        jumlah.Sort();
+        jumlah.Reverse();
+
+        if (jumlah[0] >= 3 && jumlah[1] >= 2) { bType = "6"; }
+        else { bType = ""; }
+
+        TombolColok.interactable = false;
+
+        InvokeRepeating("Kartu123", 0f, KecepatanBukaanKartu);
+    }
+
+    void Kartu123()
+    {
+        posisiBerapa++;
+
+        if (posisiBerapa == 1) { lSatu = bSatu; BukaKartu(KartuSatu, lSatu); }
+        else if (posisiBerapa == 2) { lDua = bDua; BukaKartu(KartuDua, lDua); }
+        else if (posisiBerapa == 3) { lTiga = bTiga; BukaKartu(KartuTiga, lTiga); }
+        else if (posisiBerapa == 4) { lEmpat = bEmpat; BukaKartu(KartuEmpat, lEmpat); }
+        else if (posisiBerapa == 5) { lLima = bLima; BukaKartu(KartuLima, lLima); }
+        else if (posisiBerapa == 6) { lEnam = bEnam; BukaKartu(KartuEnam, lEnam); }
+        else if (posisiBerapa == 7) { lTujuh = bTujuh; BukaKartu(KartuTujuh, lTujuh); CancelInvoke("Kartu123"); }
+    }
+
+    void BukaKartu(Image gambar, string kartu)
+    {
+        foreach (Sprite sprite in KartuSprites)
+        {
+            if (sprite.name == kartu) { gambar.sprite = sprite; }
+        }
+
+        gambar.gameObject.SetActive(true);
+    }
+
+    Image[] GambarKartu()
+    {
+        return new Image[] { KartuSatu, KartuDua, KartuTiga, KartuEmpat, KartuLima, KartuEnam, KartuTujuh };
+    }
+
+    void HapusKartu()
+    {
+        foreach (Image gambar in GambarKartu()) { gambar.gameObject.SetActive(false); }
+
+        lSatu = "";
+        lDua = "";
+        lTiga = "";
+        lEmpat = "";
+        lLima = "";
+        lEnam = "";
+        lTujuh = "";
+    }
+
+    void masukKartu()
+    {
+        foreach (Image gambar in GambarKartu()) { gambar.sprite = BelakangKartu; }
+    }
+
+    void KartuFlashStop()
+    {
+        CancelInvoke("KartuFlash");
     }
 
 }
