@@ -65,7 +65,7 @@ namespace UnityEngine
         public bool IsInvoking(string methodName) => PlayerLoop.IsInvoking(this, methodName);
     }
 
-    /// <summary>Unity's player loop, driven by the host: one call of Frame is one frame.</summary>
+    /// <summary>Unity's player loop, driven by the host through RunUntil: one call of Frame is one frame.</summary>
     public static class PlayerLoop
     {
         sealed class Invocation
@@ -77,7 +77,7 @@ namespace UnityEngine
             public bool cancelled;
         }
 
-        public static int FrameMilliseconds = 10;
+        const int FrameMilliseconds = 10;
         static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         static readonly HashSet<MonoBehaviour> started = new HashSet<MonoBehaviour>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
@@ -108,7 +108,7 @@ namespace UnityEngine
             return done();
         }
 
-        public static void Frame()
+        static void Frame()
         {
             foreach (var behaviour in behaviours.ToArray())
             {
@@ -202,7 +202,6 @@ namespace UnityEngine
         public WWW(string url, WWWForm form) { request = Task.Run(() => Send(() => client.PostAsync(url, new FormUrlEncodedContent(form.fields)))); }
 
         public bool isDone => request.IsCompleted;
-        public string error { get; private set; }
         public string text => isDone ? request.Result : "";
 
         async Task<string> Send(Func<Task<HttpResponseMessage>> send)
@@ -212,9 +211,8 @@ namespace UnityEngine
                 var response = await send();
                 return await response.Content.ReadAsStringAsync();
             }
-            catch (HttpRequestException e)
+            catch (HttpRequestException)
             {
-                error = e.Message;
                 return "";
             }
         }
@@ -227,10 +225,10 @@ namespace UnityEngine
     public class AudioSource : Component
     {
         public AudioClip clip;
-        public bool isPlaying { get; private set; }
 
-        public void Play() { isPlaying = clip != null; }
-        public void Stop() { isPlaying = false; }
+        // Nothing is played here.
+        public void Play() { }
+        public void Stop() { }
     }
 }
 
