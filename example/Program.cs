@@ -27,12 +27,12 @@ while (!Application.QuitCalled)
 {
     PlayerLoop.RunUntil(() => clicks.Count > 0 || clicks.IsCompleted, 3600);
     if (!clicks.TryTake(out var click)) break;
-    var method = typeof(MenuPanel).GetMethod(click, Type.EmptyTypes);
-    if (click != "" && method == null) Console.WriteLine("Tidak ada: " + click);
-    else if (click != "")
+    if (click != "")
     {
-        try { if (method.Invoke(panel, null) is IEnumerator routine) panel.StartCoroutine(routine); }
-        catch (TargetInvocationException e) { Console.Error.WriteLine(e.InnerException); }
+        var method = typeof(MenuPanel).GetMethod(click, Type.EmptyTypes);
+        if (method == null) Console.WriteLine("Tidak ada: " + click);
+        else try { if (method.Invoke(panel, null) is IEnumerator routine) panel.StartCoroutine(routine); }
+            catch (TargetInvocationException e) { Console.Error.WriteLine(e.InnerException); }
     }
     Settle();
     Console.WriteLine(Screen());
