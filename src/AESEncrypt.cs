@@ -22,7 +22,10 @@ public class AESEncrypt
         using (Aes aes = Aes.Create())
         {
             aes.Key = Kunci;
-            return Encoding.UTF8.GetString(aes.DecryptCbc(Convert.FromBase64String(teks), IV));
+            try { return Encoding.UTF8.GetString(aes.DecryptCbc(Convert.FromBase64String(teks), IV)); }
+            // Jawaban yang bukan pesan (permintaan gagal, halaman galat) dibaca sebagai teks kosong
+            catch (FormatException) { return ""; }
+            catch (CryptographicException) { return ""; }
         }
     }
 }

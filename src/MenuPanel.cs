@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
@@ -69,6 +70,7 @@ public partial class MenuPanel : MonoBehaviour {
         yield return www;
 
         string[] pesan = AESEncrypt.Decrypt(www.text).Split('>');
+        if (pesan.Length < 9) { loading.SetActive(false); yield break; }
 
         PesanPertamaText.text = pesan[0];
         PesanPertamaText.text = PesanPertamaText.text + "\n" + pesan[1];
@@ -154,7 +156,7 @@ public partial class MenuPanel : MonoBehaviour {
                 {
                     if (NilaiDeposit > Math.Abs(KirimanDeposit))
                     {
-                        Deposit.text = string.Format("{0:#,#}", NilaiDeposit + KirimanDeposit);
+                        Deposit.text = string.Format(CultureInfo.InvariantCulture, "{0:#,#}", NilaiDeposit + KirimanDeposit);
                     }
                     else if (NilaiDeposit == Math.Abs(KirimanDeposit))
                     {
@@ -163,12 +165,12 @@ public partial class MenuPanel : MonoBehaviour {
                     else
                     {
                         AngkaCredit.text = "0";
-                        Deposit.text = string.Format("{0:#,#}", Hitung);
+                        Deposit.text = string.Format(CultureInfo.InvariantCulture, "{0:#,#}", Hitung);
                     }
                 }
                 else
                 {
-                    Deposit.text = string.Format("{0:#,#}", NilaiDeposit + KirimanDeposit);
+                    Deposit.text = string.Format(CultureInfo.InvariantCulture, "{0:#,#}", NilaiDeposit + KirimanDeposit);
                 }
             }
             else
@@ -339,7 +341,7 @@ public partial class MenuPanel : MonoBehaviour {
         yield return www;
 
         if (www.text == "Success") { Exit(); }
-        else if(www.text == "Fail")
+        else
         {
             KartuFlashStop();
             loading.SetActive(false);
@@ -361,7 +363,7 @@ public partial class MenuPanel : MonoBehaviour {
         yield return www;
 
         if (www.text == "Success") { Exit(); }
-        else if (www.text == "Fail")
+        else
         {
             KartuFlashStop();
             loading.SetActive(false);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -10,7 +11,7 @@ using Xunit;
 // game server's stand-in, started here in the test's own process.
 public class MenuPanelTests : IDisposable
 {
-    readonly GameServer server = new GameServer(DataStatic.Server);
+    GameServer server = new GameServer(DataStatic.Server);
     readonly MenuPanel panel = Scene.Load();
 
     public void Dispose() => server.Dispose();
@@ -52,6 +53,11 @@ public class MenuPanelTests : IDisposable
         var lines = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "PesanPertama.txt"));
         Assert.Equal(9, lines.Length);
         Assert.Equal(string.Join("\n", lines), panel.PesanPertamaText.text);
+
+        // The server is down: no message comes, and the loading ends all the same.
+        server.Dispose();
+        panel.StartCoroutine(panel.ShowPesanPertama());
+        Assert.True(Wait(() => !panel.loading.activeSelf));
     }
 
     [Fact]
@@ -90,6 +96,13 @@ public class MenuPanelTests : IDisposable
         var line = server.Ledger.Single();
         Assert.Equal(("pemain1", "10000", "15000", "Deposit", "5000"), (line["user"], line["credit"], line["deposit"], line["keterangan"], line["nilai"]));
         Assert.Equal("SuaraPesanPeringatan", MusicManager.instance.SumberSuara.clip.name);
+
+        // A device whose culture groups thousands with a dot: the deposit is still written with commas and read back.
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("id-ID");
+        try { Send("1000", "tidak ada"); }
+        finally { CultureInfo.CurrentCulture = culture; }
+        Assert.Equal(("16,000", "16000"), (panel.Deposit.text, server.Ledger.Last()["deposit"]));
     }
 
     [Fact]
@@ -145,17 +158,22 @@ public class MenuPanelTests : IDisposable
         server.TakePort("7999");
         panel.Port = "7999";
         panel.AngkaCredit.text = "0";
-        panel.Logout();
-        Assert.True(Wait(() => !panel.loading.activeSelf));
-        Assert.Equal("KONEKSI GAGAL\nTIDAK BISA TERKONEKSI DENGAN SERVER\nPERIKSA KONEKSI INTERNET ANDA", Popup);
-
-        // Without the credit panel: Logout, which fails on the taken port and then leaves from the player's own.
-        panel.AngkaCredit.gameObject.SetActive(false);
-        panel.Logout();
-        Assert.True(Wait(() => !panel.loading.activeSelf));
-        Assert.Equal("KONEKSI GAGAL\nTIDAK BISA TERKONEKSI DENGAN SERVER\nPERIKSA KONEKSI INTERNET ANDA\nTERIMA KASIH", Popup);
+        // Keluar (with the credit panel) and Logout (without it) warn on "Fail" for the taken port, and again when the server is down.
+        foreach (bool down in new[] { false, true })
+        {
+            if (down) server.Dispose();
+            foreach (bool panelKredit in new[] { true, false })
+            {
+                panel.AngkaCredit.gameObject.SetActive(panelKredit);
+                panel.Logout();
+                Assert.True(Wait(() => !panel.loading.activeSelf));
+                Assert.Equal("KONEKSI GAGAL\nTIDAK BISA TERKONEKSI DENGAN SERVER\nPERIKSA KONEKSI INTERNET ANDA" + (panelKredit ? "" : "\nTERIMA KASIH"), Popup);
+            }
+        }
         Assert.False(Application.QuitCalled);
 
+        // Logout then leaves from the player's own port.
+        server = new GameServer(DataStatic.Server);
         panel.Port = "7001";
         panel.Logout();
         Assert.True(Wait(() => Application.QuitCalled));
