@@ -7,15 +7,14 @@ public partial class MenuPanel : MonoBehaviour
 {
     public IEnumerator step2()
     {
-        string vDH = DataStatic.Step2;
-        WWW loadData = new WWW(vDH);
+        WWW loadData = new WWW(DataStatic.Step2);
         yield return loadData;
         eData = AESEncrypt.Decrypt(loadData.text);
         yield return null;
-        acakFile2();
+        AcakKartu2();
     }
 
-    void acakFile2()
+    void AcakKartu2()
     {
         bSatu = eData.Substring(0, 2);
         bDua = eData.Substring(2, 2);
@@ -25,7 +24,7 @@ public partial class MenuPanel : MonoBehaviour
         bEnam = eData.Substring(10, 2);
         bTujuh = eData.Substring(12, 2);
 
-        ptgKartu = eData.Split(char.Parse(" "));
+        ptgKartu = eData.Split(' ');
 
 
         //Colok
@@ -37,7 +36,7 @@ public partial class MenuPanel : MonoBehaviour
         TutupColok3 = "";
         if (ptgKartu.Length == 4)
         {
-            scanKembaracakFile2();
+            scanKembarAcakKartu2();
         }
         else
         {
@@ -47,7 +46,7 @@ public partial class MenuPanel : MonoBehaviour
         }
     }
 
-    void scanKembaracakFile2()
+    void scanKembarAcakKartu2()
     {
         if (bSatu == bDua)
         {
@@ -156,11 +155,11 @@ public partial class MenuPanel : MonoBehaviour
         }
 
         /////////////////// Tutup colok inisial
-        bool x1 = false, x2 = false, x3 = false, x4 = false, x5 = false, x6 = false, x7 = false;
+        bool pakai1 = false, pakai2 = false, pakai3 = false, pakai4 = false, pakai5 = false, pakai6 = false, pakai7 = false;
 
 
         //Ini satu
-        if ((bSatu.Substring(1, 1) == bDua.Substring(1, 1)) && (x1 == false) && (x2 == false))
+        if ((bSatu.Substring(1, 1) == bDua.Substring(1, 1)) && (pakai1 == false) && (pakai2 == false))
         {
 
             if (Colok1 == "")
@@ -189,11 +188,11 @@ public partial class MenuPanel : MonoBehaviour
                 TutupColok3 = "12";
             }
 
-            x1 = true;
-            x2 = true;
+            pakai1 = true;
+            pakai2 = true;
 
         }
-        if ((bSatu.Substring(1, 1) == bTiga.Substring(1, 1)) && (x1 == false) && (x3 == false))
+        if ((bSatu.Substring(1, 1) == bTiga.Substring(1, 1)) && (pakai1 == false) && (pakai3 == false))
         {
             if (Colok1 == "")
             {
@@ -221,11 +220,11 @@ public partial class MenuPanel : MonoBehaviour
                 TutupColok3 = "13";
             }
 
-            x1 = true;
-            x3 = true;
+            pakai1 = true;
+            pakai3 = true;
 
         }
-        if ((bSatu.Substring(1, 1) == bEmpat.Substring(1, 1)) && (x1 == false) && (x4 == false))
+        if ((bSatu.Substring(1, 1) == bEmpat.Substring(1, 1)) && (pakai1 == false) && (pakai4 == false))
         {
             if (Colok1 == "")
             {
@@ -251,11 +250,11 @@ public partial class MenuPanel : MonoBehaviour
             {
                 TutupColok3 = "14";
             }
-            x1 = true;
-            x4 = true;
+            pakai1 = true;
+            pakai4 = true;
 
         }
-        if ((bSatu.Substring(1, 1) == bLima.Substring(1, 1)) && (x1 == false) && (x5 == false))
+        if ((bSatu.Substring(1, 1) == bLima.Substring(1, 1)) && (pakai1 == false) && (pakai5 == false))
         {
             if (Colok1 == "")
             {
@@ -281,11 +280,11 @@ public partial class MenuPanel : MonoBehaviour
             {
                 TutupColok3 = "15";
             }
-            x1 = true;
-            x5 = true;
+            pakai1 = true;
+            pakai5 = true;
 
         }
-        if ((bSatu.Substring(1, 1) == bEnam.Substring(1, 1)) && (x1 == false) && (x6 == false))
+        if ((bSatu.Substring(1, 1) == bEnam.Substring(1, 1)) && (pakai1 == false) && (pakai6 == false))
         {
             if (Colok1 == "")
             {
@@ -311,11 +310,11 @@ public partial class MenuPanel : MonoBehaviour
             {
                 TutupColok3 = "16";
             }
-            x1 = true;
-            x6 = true;
+            pakai1 = true;
+            pakai6 = true;
 
         }
-        if ((bSatu.Substring(1, 1) == bTujuh.Substring(1, 1)) && (x1 == false) && (x7 == false))
+        if ((bSatu.Substring(1, 1) == bTujuh.Substring(1, 1)) && (pakai1 == false) && (pakai7 == false))
         {
             if (Colok1 == "")
             {
@@ -341,12 +340,12 @@ public partial class MenuPanel : MonoBehaviour
             {
                 TutupColok3 = "17";
             }
-            x1 = true;
-            x7 = true;
+            pakai1 = true;
+            pakai7 = true;
 
         }
         //Ini dua
-        if ((bDua.Substring(1, 1) == bTiga.Substring(1, 1)) && (x2 == false) && (x3 == false))
+        if ((bDua.Substring(1, 1) == bTiga.Substring(1, 1)) && (pakai2 == false) && (pakai3 == false))
         {
             if (Colok1 == "")
             {
@@ -372,11 +371,11 @@ public partial class MenuPanel : MonoBehaviour
             {
                 TutupColok3 = "23";
             }
-            x2 = true;
-            x3 = true;
+            pakai2 = true;
+            pakai3 = true;
 
         }
-        if ((bDua.Substring(1, 1) == bEmpat.Substring(1, 1)) && (x2 == false) && (x4 == false))
+        if ((bDua.Substring(1, 1) == bEmpat.Substring(1, 1)) && (pakai2 == false) && (pakai4 == false))
         {
             if (Colok1 == "")
             {
@@ -402,11 +401,11 @@ public partial class MenuPanel : MonoBehaviour
             {
                 TutupColok3 = "24";
             }
-            x2 = true;
-            x4 = true;
+            pakai2 = true;
+            pakai4 = true;
 
         }
-        if ((bDua.Substring(1, 1) == bLima.Substring(1, 1)) && (x2 == false) && (x5 == false))
+        if ((bDua.Substring(1, 1) == bLima.Substring(1, 1)) && (pakai2 == false) && (pakai5 == false))
         {
             if (Colok1 == "")
             {
@@ -432,11 +431,11 @@ public partial class MenuPanel : MonoBehaviour
             {
                 TutupColok3 = "25";
             }
-            x2 = true;
-            x5 = true;
+            pakai2 = true;
+            pakai5 = true;
 
         }
-        if ((bDua.Substring(1, 1) == bEnam.Substring(1, 1)) && (x2 == false) && (x6 == false))
+        if ((bDua.Substring(1, 1) == bEnam.Substring(1, 1)) && (pakai2 == false) && (pakai6 == false))
         {
             if (Colok1 == "")
             {
@@ -462,11 +461,11 @@ public partial class MenuPanel : MonoBehaviour
             {
                 TutupColok3 = "26";
             }
-            x2 = true;
-            x6 = true;
+            pakai2 = true;
+            pakai6 = true;
 
         }
-        if ((bDua.Substring(1, 1) == bTujuh.Substring(1, 1)) && (x2 == false) && (x7 == false))
+        if ((bDua.Substring(1, 1) == bTujuh.Substring(1, 1)) && (pakai2 == false) && (pakai7 == false))
         {
             if (Colok1 == "")
             {
@@ -492,12 +491,12 @@ public partial class MenuPanel : MonoBehaviour
             {
                 TutupColok3 = "27";
             }
-            x2 = true;
-            x7 = true;
+            pakai2 = true;
+            pakai7 = true;
 
         }
         //Ini tiga
-        if ((bTiga.Substring(1, 1) == bEmpat.Substring(1, 1)) && (x3 == false) && (x4 == false))
+        if ((bTiga.Substring(1, 1) == bEmpat.Substring(1, 1)) && (pakai3 == false) && (pakai4 == false))
         {
             if (Colok1 == "")
             {
@@ -523,11 +522,11 @@ public partial class MenuPanel : MonoBehaviour
             {
                 TutupColok3 = "34";
             }
-            x3 = true;
-            x4 = true;
+            pakai3 = true;
+            pakai4 = true;
 
         }
-        if ((bTiga.Substring(1, 1) == bLima.Substring(1, 1)) && (x3 == false) && (x5 == false))
+        if ((bTiga.Substring(1, 1) == bLima.Substring(1, 1)) && (pakai3 == false) && (pakai5 == false))
         {
             if (Colok1 == "")
             {
@@ -553,11 +552,11 @@ public partial class MenuPanel : MonoBehaviour
             {
                 TutupColok3 = "35";
             }
-            x3 = true;
-            x5 = true;
+            pakai3 = true;
+            pakai5 = true;
 
         }
-        if ((bTiga.Substring(1, 1) == bEnam.Substring(1, 1)) && (x3 == false) && (x6 == false))
+        if ((bTiga.Substring(1, 1) == bEnam.Substring(1, 1)) && (pakai3 == false) && (pakai6 == false))
         {
             if (Colok1 == "")
             {
@@ -583,11 +582,11 @@ public partial class MenuPanel : MonoBehaviour
             {
                 TutupColok3 = "36";
             }
-            x3 = true;
-            x6 = true;
+            pakai3 = true;
+            pakai6 = true;
 
         }
-        if ((bTiga.Substring(1, 1) == bTujuh.Substring(1, 1)) && (x3 == false) && (x7 == false))
+        if ((bTiga.Substring(1, 1) == bTujuh.Substring(1, 1)) && (pakai3 == false) && (pakai7 == false))
         {
             if (Colok1 == "")
             {
@@ -613,12 +612,12 @@ public partial class MenuPanel : MonoBehaviour
             {
                 TutupColok3 = "37";
             }
-            x3 = true;
-            x7 = true;
+            pakai3 = true;
+            pakai7 = true;
 
         }
         //Ini empat
-        if ((bEmpat.Substring(1, 1) == bLima.Substring(1, 1)) && (x4 == false) && (x5 == false))
+        if ((bEmpat.Substring(1, 1) == bLima.Substring(1, 1)) && (pakai4 == false) && (pakai5 == false))
         {
             if (Colok1 == "")
             {
@@ -644,11 +643,11 @@ public partial class MenuPanel : MonoBehaviour
             {
                 TutupColok3 = "45";
             }
-            x4 = true;
-            x5 = true;
+            pakai4 = true;
+            pakai5 = true;
 
         }
-        if ((bEmpat.Substring(1, 1) == bEnam.Substring(1, 1)) && (x4 == false) && (x6 == false))
+        if ((bEmpat.Substring(1, 1) == bEnam.Substring(1, 1)) && (pakai4 == false) && (pakai6 == false))
         {
             if (Colok1 == "")
             {
@@ -674,11 +673,11 @@ public partial class MenuPanel : MonoBehaviour
             {
                 TutupColok3 = "46";
             }
-            x4 = true;
-            x6 = true;
+            pakai4 = true;
+            pakai6 = true;
 
         }
-        if ((bEmpat.Substring(1, 1) == bTujuh.Substring(1, 1)) && (x4 == false) && (x7 == false))
+        if ((bEmpat.Substring(1, 1) == bTujuh.Substring(1, 1)) && (pakai4 == false) && (pakai7 == false))
         {
             if (Colok1 == "")
             {
@@ -704,12 +703,12 @@ public partial class MenuPanel : MonoBehaviour
             {
                 TutupColok3 = "47";
             }
-            x4 = true;
-            x7 = true;
+            pakai4 = true;
+            pakai7 = true;
 
         }
         //Ini lima
-        if ((bLima.Substring(1, 1) == bEnam.Substring(1, 1)) && (x5 == false) && (x6 == false))
+        if ((bLima.Substring(1, 1) == bEnam.Substring(1, 1)) && (pakai5 == false) && (pakai6 == false))
         {
             if (Colok1 == "")
             {
@@ -735,11 +734,11 @@ public partial class MenuPanel : MonoBehaviour
             {
                 TutupColok3 = "56";
             }
-            x5 = true;
-            x6 = true;
+            pakai5 = true;
+            pakai6 = true;
 
         }
-        if ((bLima.Substring(1, 1) == bTujuh.Substring(1, 1)) && (x5 == false) && (x7 == false))
+        if ((bLima.Substring(1, 1) == bTujuh.Substring(1, 1)) && (pakai5 == false) && (pakai7 == false))
         {
             if (Colok1 == "")
             {
@@ -765,12 +764,12 @@ public partial class MenuPanel : MonoBehaviour
             {
                 TutupColok3 = "57";
             }
-            x5 = true;
-            x7 = true;
+            pakai5 = true;
+            pakai7 = true;
 
         }
         //Ini enam
-        if ((bEnam.Substring(1, 1) == bTujuh.Substring(1, 1)) && (x6 == false) && (x7 == false))
+        if ((bEnam.Substring(1, 1) == bTujuh.Substring(1, 1)) && (pakai6 == false) && (pakai7 == false))
         {
             if (Colok1 == "")
             {
@@ -796,8 +795,8 @@ public partial class MenuPanel : MonoBehaviour
             {
                 TutupColok3 = "67";
             }
-            x6 = true;
-            x7 = true;
+            pakai6 = true;
+            pakai7 = true;
 
         }
 
