@@ -862,48 +862,48 @@ public partial class MenuPanel : MonoBehaviour
 
     private void Bonus()
     {
-        int x = int.Parse(NilaiBonusRoyalFlush.text);
-        int y = int.Parse(NilaiBonus5ofAKing.text);
-        int z = int.Parse(NilaiBonusStraightFlush.text);
-        int a = int.Parse(NilaiBonus4ofAKing.text);
+        int royalflush = int.Parse(NilaiBonusRoyalFlush.text);
+        int aking5 = int.Parse(NilaiBonus5ofAKing.text);
+        int straightflush = int.Parse(NilaiBonusStraightFlush.text);
+        int aking4 = int.Parse(NilaiBonus4ofAKing.text);
 
         if (int.Parse(lbABonus) >= 10000)
         {
-            if (x < 1000000)
+            if (royalflush < 1000000)
             {
-                NilaiBonusRoyalFlush.text = System.Convert.ToString(x + 100);
+                NilaiBonusRoyalFlush.text = System.Convert.ToString(royalflush + 100);
             }
-            else if (x >= 1000000)
+            else if (royalflush >= 1000000)
             {
                 NilaiBonusRoyalFlush.text = "1000000";
             }
-            if (y < 400000)
+            if (aking5 < 400000)
             {
-                NilaiBonus5ofAKing.text = System.Convert.ToString(y + 100);
+                NilaiBonus5ofAKing.text = System.Convert.ToString(aking5 + 100);
             }
-            else if (y >= 400000)
+            else if (aking5 >= 400000)
             {
                 NilaiBonus5ofAKing.text = "400000";
             }
-            if (z < 200000)
+            if (straightflush < 200000)
             {
-                NilaiBonusStraightFlush.text = System.Convert.ToString(z + 100);
+                NilaiBonusStraightFlush.text = System.Convert.ToString(straightflush + 100);
             }
-            else if (z >= 200000)
+            else if (straightflush >= 200000)
             {
                 NilaiBonusStraightFlush.text = "200000";
             }
-            if (a < 100000)
+            if (aking4 < 100000)
             {
-                NilaiBonus4ofAKing.text = System.Convert.ToString(a + 100);
+                NilaiBonus4ofAKing.text = System.Convert.ToString(aking4 + 100);
             }
-            else if (a >= 100000)
+            else if (aking4 >= 100000)
             {
                 NilaiBonus4ofAKing.text = "100000";
             }
-            int o = int.Parse(lbABonus);
-            o -= 10000;
-            lbABonus = o.ToString();
+            int abonus = int.Parse(lbABonus);
+            abonus -= 10000;
+            lbABonus = abonus.ToString();
         }
 
 
@@ -1090,10 +1090,10 @@ public partial class MenuPanel : MonoBehaviour
         {
             CancelInvoke("TimerFullHouse");
 
-            int x = int.Parse(NilaiFullHouse.text);
+            int full = int.Parse(NilaiFullHouse.text);
 
             kredit = int.Parse(AngkaCredit.text);
-            AngkaCredit.text = System.Convert.ToString(x + kredit);
+            AngkaCredit.text = System.Convert.ToString(full + kredit);
 
             TombolCoinOut.interactable = true;
 
@@ -1102,10 +1102,10 @@ public partial class MenuPanel : MonoBehaviour
         {
             CancelInvoke("TimerFlush");
 
-            int x = int.Parse(NilaiFlush.text);
+            int flush = int.Parse(NilaiFlush.text);
 
             kredit = int.Parse(AngkaCredit.text);
-            AngkaCredit.text = System.Convert.ToString(x + kredit);
+            AngkaCredit.text = System.Convert.ToString(flush + kredit);
 
             TombolCoinOut.interactable = true;
         }
@@ -1113,10 +1113,10 @@ public partial class MenuPanel : MonoBehaviour
         {
             CancelInvoke("TimerStraight");
 
-            int x = int.Parse(NilaiStraight.text);
+            int straight = int.Parse(NilaiStraight.text);
 
             kredit = int.Parse(AngkaCredit.text);
-            AngkaCredit.text = System.Convert.ToString(x + kredit);
+            AngkaCredit.text = System.Convert.ToString(straight + kredit);
 
             TombolCoinOut.interactable = true;
 
@@ -1125,10 +1125,10 @@ public partial class MenuPanel : MonoBehaviour
         {
             CancelInvoke("TimerTigaofAkind");
 
-            int x = int.Parse(NilaiAKingOf3.text);
+            int aking3 = int.Parse(NilaiAKingOf3.text);
 
             kredit = int.Parse(AngkaCredit.text);
-            AngkaCredit.text = System.Convert.ToString(x + kredit);
+            AngkaCredit.text = System.Convert.ToString(aking3 + kredit);
 
             TombolCoinOut.interactable = true;
 
@@ -1137,10 +1137,10 @@ public partial class MenuPanel : MonoBehaviour
         {
             CancelInvoke("TimerDuaPair");
 
-            int x = int.Parse(NilaiPair2.text);
+            int pair2 = int.Parse(NilaiPair2.text);
 
             kredit = int.Parse(AngkaCredit.text);
-            AngkaCredit.text = System.Convert.ToString(x + kredit);
+            AngkaCredit.text = System.Convert.ToString(pair2 + kredit);
 
             TombolCoinOut.interactable = true;
 
@@ -1149,10 +1149,10 @@ public partial class MenuPanel : MonoBehaviour
         {
             CancelInvoke("TimerAcePair");
 
-            int x = int.Parse(NilaiAcePair.text);
+            int acepair = int.Parse(NilaiAcePair.text);
 
             kredit = int.Parse(AngkaCredit.text);
-            AngkaCredit.text = System.Convert.ToString(x + kredit);
+            AngkaCredit.text = System.Convert.ToString(acepair + kredit);
 
             TombolCoinOut.interactable = true;
 
@@ -1201,9 +1201,6 @@ public partial class MenuPanel : MonoBehaviour
         BetEmpat.gameObject.SetActive(false);
         BetEmpat.text = "0";
 
-        int ca = 0;
-        int accredit01 = 0;
-
         int creditawal = int.Parse(lbCreditAwal);
 
         int depositawal = int.Parse(lbDepositAwal);
@@ -1212,13 +1209,10 @@ public partial class MenuPanel : MonoBehaviour
 
         int depo = int.Parse(Deposit.text.Replace(",", ""));
 
-        ca = 0;
-        accredit01 = 0;
+        int kreditSebelumnya = creditawal * Kali + depositawal;// Untuk Mengambil Nilai Kredit Sebelumnya
+        int perubahanKredit = addKredit * Kali + depo - kreditSebelumnya; // Untuk Mengambil Nilai Kredit Setelah di Update
 
-        ca = creditawal * Kali + depositawal;// Untuk Mengambil Nilai Kredit Sebelumnya
-        accredit01 = addKredit * Kali + depo - ca; // Untuk Mengambil Nilai Kredit Setelah di Update
-
-        StartCoroutine(KirimData(accredit01, totalBet));
+        StartCoroutine(KirimData(perubahanKredit, totalBet));
     }
 
     void TampilKartuAcak(string kartu)
