@@ -550,6 +550,7 @@ public partial class MenuPanel : MonoBehaviour {
         bool pakai6 = false;
         bool pakai7 = false;
 
+        // KARTU 1
         if (bSatu.Substring(1, 1) == bDua.Substring(1, 1) && !pakai1 && !pakai2)
         {
             if (Colok1 == "") { Colok1 = bSatu.Substring(1, 1); }
@@ -634,7 +635,7 @@ public partial class MenuPanel : MonoBehaviour {
             pakai7 = true;
         }
 
-        // CARD 2 (Index 1)
+        // KARTU 2
         if (bDua.Substring(1, 1) == bTiga.Substring(1, 1) && !pakai2 && !pakai3)
         {
             if (Colok1 == "") { Colok1 = bDua.Substring(1, 1); }
@@ -705,7 +706,7 @@ public partial class MenuPanel : MonoBehaviour {
             pakai7 = true;
         }
 
-        // CARD 3 (Index 2)
+        // KARTU 3
         if (bTiga.Substring(1, 1) == bEmpat.Substring(1, 1) && !pakai3 && !pakai4)
         {
             if (Colok1 == "") { Colok1 = bTiga.Substring(1, 1); }
@@ -762,7 +763,7 @@ public partial class MenuPanel : MonoBehaviour {
             pakai7 = true;
         }
 
-        // CARD 4 (Index 3)
+        // KARTU 4
         if (bEmpat.Substring(1, 1) == bLima.Substring(1, 1) && !pakai4 && !pakai5)
         {
             if (Colok1 == "") { Colok1 = bEmpat.Substring(1, 1); }
@@ -805,7 +806,7 @@ public partial class MenuPanel : MonoBehaviour {
             pakai7 = true;
         }
 
-        // CARD 5 (Index 4)
+        // KARTU 5
         if (bLima.Substring(1, 1) == bEnam.Substring(1, 1) && !pakai5 && !pakai6)
         {
             if (Colok1 == "") { Colok1 = bLima.Substring(1, 1); }
@@ -834,7 +835,7 @@ public partial class MenuPanel : MonoBehaviour {
             pakai7 = true;
         }
 
-        // CARD 6 (Index 5)
+        // KARTU 6
         if (bEnam.Substring(1, 1) == bTujuh.Substring(1, 1) && !pakai7 && !pakai6)
         {
             if (Colok1 == "") { Colok1 = bEnam.Substring(1, 1); }
